@@ -1,0 +1,7 @@
+namespace Mobile.Press.Business
+{
+    public interface IDownloadPdfFile
+    {
+        void DownloadPdfFile(byte[] bytes);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Mobile.Press.Business
+{
+    public interface IPicture
+    {
+        void SavePictureToDisk(byte[] imageData);
+    }
+}

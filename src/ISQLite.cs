@@ -1,0 +1,7 @@
+namespace Mobile.Press
+{
+    public interface ISQLite
+    {
+        string GetLocalFilePath(string filename);
+    }
+}

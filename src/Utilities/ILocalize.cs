@@ -1,0 +1,11 @@
+using Mobile.Press.Utilities.Domain;
+using Xamarin.Forms;
+
+namespace Mobile.Press.Utilities
+{
+    public interface ILocalize
+    {
+        System.Globalization.CultureInfo GetCurrentCultureInfo();
+        void SetLocale(System.Globalization.CultureInfo ci);
+    }
+}

@@ -1,0 +1,147 @@
+using System;
+using System.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Mobile.Press.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Announcements : ContentPage
+    {
+        public static TextAlignment TextAlignment;
+        public static string DateStringFormat;
+        public static ToolbarItemOrder toolbarItemOrder;
+        private Business.OnDemandAnnonceView MyCollectionView = new Business.OnDemandAnnonceView();
+        public Announcements()
+        {
+            var refresh = new ToolbarItem
+            {
+                Text = AppResources.Resources.language == "fr" ? "AR": "FR",
+                Order = ToolbarItemOrder.Default
+            };
+
+            toolbarItemOrder = Device.RuntimePlatform == Device.Android ? ToolbarItemOrder.Primary : ToolbarItemOrder.Primary;
+
+            refresh.Clicked += ChangeLangue_Clicked;
+
+            ToolbarItems.Add(refresh);
+
+            var current = Mobile.Press.App.Language;
+            var title = AppResources.Resources.TitleAnnonce;
+
+            TextAlignment = Mobile.Press.App.TextAlignment;
+
+            Title = title;
+
+            InitializeComponent();
+
+            LoadItems();
+
+            DateStringFormat = Mobile.Press.App.DateStringFormat;
+		}
+
+
+        protected void LoadItems(bool newCollection = false)
+        {
+            if (newCollection)
+            {
+                MyCollectionView = new Business.OnDemandAnnonceView();
+                App.LoadDataToLocal();
+            }
+
+            ListValue.ItemsSource = MyCollectionView;
+
+            CustomControls.ListViewEx.SetPageSize(ListValue, 5);
+
+            CustomControls.ListViewEx.LoadItemsOnDemand<Model.Annonces>(ListValue, MyCollectionView);
+        }
+
+        
+
+        void OnRefresh(object sender, EventArgs e)
+        {
+            var listView = (ListView)sender;
+
+            listView.IsRefreshing = true;
+            LoadItems(true);
+
+            listView.IsRefreshing = false;
+        }
+		
+        public void OnSelection(object sender, SelectedItemChangedEventArgs e)
+        {
+            var page = (ListView)sender;
+            if (page.SelectedItem == null)
+            {
+                return;
+            }
+
+            var Value = (Model.Annonces)page.SelectedItem;
+
+            System.Threading.Tasks.Task.Run(() => { return Business.WebApiClient.SendInfo("Annonces", Value.Id); }).Wait();
+
+            if (!string.IsNullOrEmpty(Value.Url))
+            {
+                if (Value.Url != null && !string.IsNullOrEmpty(Value.Url))
+                {
+                    Device.OpenUri(new Uri(Value.Url));
+                    return;
+                }
+                
+            }
+        }
+
+        void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            var searchText = SearchBar.Text;
+            if (!string.IsNullOrEmpty(searchText))
+            {
+                ListValue.ItemsSource = MyCollectionView.Where(w => w.Title.ToLower().Contains(searchText.ToLower()));
+                return;
+            }
+            ListValue.ItemsSource = MyCollectionView;
+        }
+
+        void Recherche_Clicked(object sender, EventArgs e)
+        {
+            this.SearchBar.IsVisible = !this.SearchBar.IsVisible;
+        }
+        void SearchBar_Unfocused(object sender, FocusEventArgs e)
+        {
+            this.SearchBar.IsVisible = false;
+        }
+        void Reload_Clicked(object sender, EventArgs e)
+        {
+            LoadItems(true);
+        }
+
+        void ChangeLangue_Clicked(object sender, EventArgs e)
+        {
+            var current = Mobile.Press.App.Language;
+            var selectedIndex = AppResources.Resources.SelectedIndex;
+
+            var setting = selectedIndex == "1" ? "fr": "ar";
+
+            App.DataUtilities.ChangeTextAlignment(setting);
+            App.SetLanguage(setting);
+            var refresh = (ToolbarItem)sender;
+
+            ChangeLanguage();
+
+        }
+        void ChangeLanguage()
+        {
+            ToolbarItems[0].Text = AppResources.Resources.language == "fr" ? "AR" : "FR";
+            var title = AppResources.Resources.TitleAnnonce;
+            Title = title;
+
+            TextAlignment = Mobile.Press.App.TextAlignment;
+            LoadItems(true);
+            DateStringFormat = Mobile.Press.App.DateStringFormat;
+        }
+        protected override void OnAppearing()
+        {
+            ListValue.SelectedItem = null;
+        }
+	}
+}

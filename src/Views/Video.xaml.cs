@@ -1,0 +1,240 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Mobile.Press.Business;
+using Mobile.Press.CustomControls;
+using Mobile.Press.Model;
+using System.Threading.Tasks;
+using Mobile.Press.AppResources;
+using Mobile.Press.DataStorage;
+using System.Linq;
+
+namespace Mobile.Press.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Video : ContentPage
+    {
+
+        OnDemandVideoView _myCollectionView = new OnDemandVideoView();
+
+        public static TextAlignment TextAlignment;
+        public static string DateStringFormat;
+        public static Color SemiTransparentColor;
+        public static ToolbarItemOrder ToolbarItemOrder;
+
+        public Video()
+        {
+
+            SemiTransparentColor = new Color(0, 0, 0, 0.3);
+
+            ToolbarItem langue = new ToolbarItem
+            {
+                Text = Resources.language == "fr" ? "AR" : "FR",
+                Order = ToolbarItemOrder.Default
+            };
+
+            ToolbarItemOrder = Device.RuntimePlatform == Device.Android ? ToolbarItemOrder.Primary : ToolbarItemOrder.Primary;
+
+            langue.Clicked += ChangeLangue_Clicked;
+
+            ToolbarItems.Add(langue);
+
+            InitializeComponent();
+
+            LoadItems();
+
+            Title = Resources.TitleVideo;
+
+            TextAlignment = App.TextAlignment;
+
+            DateStringFormat = App.DateStringFormat;
+        }
+
+        public Video(string id)
+        {
+            try
+            {
+
+                SemiTransparentColor = new Color(0, 0, 0, 0.3);
+
+                ToolbarItem langue = new ToolbarItem
+                {
+                    Text = Resources.language == "fr" ? "AR" : "FR",
+                    Order = ToolbarItemOrder.Default
+                };
+
+                ToolbarItems.Add(langue);
+
+                var title = Resources.TitleVideo;
+
+                Title = title;
+
+
+                InitializeComponent();
+
+                LoadItems();
+
+                TextAlignment = App.TextAlignment;
+
+
+                Videos itemTapped = new Videos();
+
+                var taskVideo = Task.Run(() =>
+                {
+
+                    itemTapped = WebApiClient.GetVideoById(id).Result;
+
+                });
+
+                taskVideo.Wait(3000);
+
+                if (itemTapped != null && itemTapped.id != 0)
+                {
+
+                    var iios = new VideoFroms(itemTapped) { BindingContext = itemTapped };
+
+                    Navigation.PushAsync(iios);
+
+                }
+                else
+                {
+                    MainPage m = new MainPage(null, null);
+                    m.Detail = new NavigationPage((Page)Activator.CreateInstance(typeof(Video)));
+
+
+                }
+            }
+            catch (Exception)
+            {
+
+                throw;
+            }
+
+
+        }
+
+
+        protected void LoadItems(bool newCollection = false)
+        {
+            if (newCollection)
+            {
+                _myCollectionView = new OnDemandVideoView();
+
+                App.LoadDataToLocal();
+            }
+
+            ListValue.ItemsSource = _myCollectionView;
+            ListViewEx.SetPageSize(ListValue, 5);
+            ListViewEx.LoadItemsOnDemand(ListValue, _myCollectionView);
+        }
+
+        void OnRefresh(object sender, EventArgs e)
+        {
+            try
+            {
+                var list = (ListView)sender;
+                list.IsRefreshing = true;
+                LoadItems(true);
+                list.IsRefreshing = false;
+            }
+            catch
+            {
+                DisplayAlert("Erreur", "Une erreur est survenue, nous sommes notifié.", "Fermer");
+            }
+
+        }
+
+        /// <summary>
+        ///  Aller à l'item de la liste séléctionné
+        /// </summary>
+        void OnSelection(object sender, SelectedItemChangedEventArgs e)
+        {
+            var listview = (ListView)sender;
+
+            if (listview.SelectedItem != null)
+            {
+                var view = new VideoFroms(listview.SelectedItem) { BindingContext = listview.SelectedItem };
+
+                Navigation.PushAsync(view);
+            }
+        }
+
+        void SearchBar_TextChanged(object sender, Xamarin.Forms.TextChangedEventArgs e)
+        {
+
+            string searchText = SearchBar.Text;
+
+            if (!string.IsNullOrEmpty(searchText))
+            {
+                var algos = _myCollectionView.Where(w => w.Title.ToLower().Contains(searchText.ToLower()));
+
+                ListValue.ItemsSource = algos;
+            }
+            else
+            {
+                ListValue.ItemsSource = _myCollectionView;
+            }
+        }
+
+        void Recherche_Clicked(object sender, EventArgs e)
+        {
+            SearchBar.IsVisible = !SearchBar.IsVisible;
+        }
+
+        void Favoris_Clicked(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new Favoris());
+        }
+
+        void SearchBar_Unfocused(object sender, FocusEventArgs e)
+        {
+            SearchBar.IsVisible = false;
+        }
+
+        void Reload_Clicked(object sender, EventArgs e)
+        {
+            try
+            {
+                LoadItems(true);
+            }
+            catch
+            {
+                DisplayAlert("Erreur", "Une erreur est survenue, nous sommes notifié.", "Fermer");
+            }
+        }
+
+        void ChangeLangue_Clicked(object sender, EventArgs e)
+        {
+
+            var l = App.Language;
+            var language = Resources.SelectedIndex == "1" ? "fr" : "ar";
+
+            App.DataUtilities.ChangeTextAlignment(language);
+
+            App.SetLanguage(language);
+
+            ChangeLanguage();
+        }
+
+
+        private void ChangeLanguage()
+        {
+            ToolbarItems[0].Text = Resources.language == "fr" ? "AR" : "FR";
+
+            Title = Resources.TitleVideo;
+
+            TextAlignment = App.TextAlignment;
+
+            DateStringFormat = App.DateStringFormat;
+
+            LoadItems(true);
+        }
+
+        protected override void OnAppearing()
+        {
+            ListValue.SelectedItem = null;
+            ChangeLanguage();
+        }
+
+    }
+}
