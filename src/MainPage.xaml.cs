@@ -1,6 +1,5 @@
 namespace Mobile.Press
 {
-	using Mobile.Press.Utils;
 	using Plugin.Share;
 	using System;
 	using Xamarin.Forms;

@@ -3,8 +3,9 @@ using Mobile.Press.Model;
 using Mobile.Press.Views;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
+using Menu = Mobile.Press.Model.Menu;
 
-namespace Mobile.Press
+namespace Mobile.Press.Views
 {
    public class MenuViewModel : ObservableProperty
     {

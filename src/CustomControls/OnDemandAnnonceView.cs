@@ -7,7 +7,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Xuni.CollectionView;
 
-namespace Mobile.Press.CustomControls
+namespace Mobile.Press.Business
 {
     public class OnDemandAnnonceView : XuniCursorCollectionView<Annonces>
     {

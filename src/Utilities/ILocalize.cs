@@ -1,4 +1,3 @@
-using Mobile.Press.Utilities.Domain;
 using Xamarin.Forms;
 
 namespace Mobile.Press.Utilities

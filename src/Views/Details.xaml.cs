@@ -1,4 +1,3 @@
-using Mobile.Press.Helper;
 using Mobile.Press.Model;
 using System;
 using Xamarin.Forms;

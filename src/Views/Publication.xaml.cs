@@ -11,7 +11,6 @@ using Plugin.Share.Abstractions;
 using Mobile.Press.Model;
 
 using Mobile.Press.CustomControls;
-using Mobile.Press.Helpers;
 
 namespace Mobile.Press.Views
 {

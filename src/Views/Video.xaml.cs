@@ -6,7 +6,6 @@ using Mobile.Press.CustomControls;
 using Mobile.Press.Model;
 using System.Threading.Tasks;
 using Mobile.Press.AppResources;
-using Mobile.Press.DataStorage;
 using System.Linq;
 
 namespace Mobile.Press.Views
@@ -29,7 +28,7 @@ namespace Mobile.Press.Views
 
             ToolbarItem langue = new ToolbarItem
             {
-                Text = Resources.language == "fr" ? "AR" : "FR",
+                Text = AppResources.Resources.language == "fr" ? "AR" : "FR",
                 Order = ToolbarItemOrder.Default
             };
 
@@ -43,7 +42,7 @@ namespace Mobile.Press.Views
 
             LoadItems();
 
-            Title = Resources.TitleVideo;
+            Title = AppResources.Resources.TitleVideo;
 
             TextAlignment = App.TextAlignment;
 
@@ -59,13 +58,13 @@ namespace Mobile.Press.Views
 
                 ToolbarItem langue = new ToolbarItem
                 {
-                    Text = Resources.language == "fr" ? "AR" : "FR",
+                    Text = AppResources.Resources.language == "fr" ? "AR" : "FR",
                     Order = ToolbarItemOrder.Default
                 };
 
                 ToolbarItems.Add(langue);
 
-                var title = Resources.TitleVideo;
+                var title = AppResources.Resources.TitleVideo;
 
                 Title = title;
 
@@ -207,7 +206,7 @@ namespace Mobile.Press.Views
         {
 
             var l = App.Language;
-            var language = Resources.SelectedIndex == "1" ? "fr" : "ar";
+            var language = AppResources.Resources.SelectedIndex == "1" ? "fr" : "ar";
 
             App.DataUtilities.ChangeTextAlignment(language);
 
@@ -219,9 +218,9 @@ namespace Mobile.Press.Views
 
         private void ChangeLanguage()
         {
-            ToolbarItems[0].Text = Resources.language == "fr" ? "AR" : "FR";
+            ToolbarItems[0].Text = AppResources.Resources.language == "fr" ? "AR" : "FR";
 
-            Title = Resources.TitleVideo;
+            Title = AppResources.Resources.TitleVideo;
 
             TextAlignment = App.TextAlignment;
 
