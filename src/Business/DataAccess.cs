@@ -132,7 +132,7 @@ namespace Mobile.Press.Business
                     Notif = true
                 };
 
-                dbConn.InsertAsync(param);
+                dbConn.InsertAsync(param).Wait();
             }
             App.SetLanguage(GetParameter().Result.Langue);
         }
