@@ -25,7 +25,7 @@ namespace Mobile.Press.Business
 
         public void SaveUserId(string id)
         {
-            dbConn.InsertAsync(new Users() { Id=id});
+            dbConn.InsertAsync(new Users() { Id=id}).Wait();
         }
 
         public Task<Users> GetUserId()
@@ -46,12 +46,12 @@ namespace Mobile.Press.Business
 
         public void SaveNewsList(List<Actualites> value)
         {
-            dbConn.InsertAllAsync(value);
+            dbConn.InsertAllAsync(value).Wait();
         }
 
         public void DeleteAllNews()
         {
-            dbConn.QueryAsync<Actualites>("DELETE FROM Actualites");
+            dbConn.QueryAsync<Actualites>("DELETE FROM Actualites").Wait();
         }
 
         public Task<List<Actualites>> GetNewsModelByPage(int skip, int take)
@@ -85,12 +85,12 @@ namespace Mobile.Press.Business
 
         public void SavePublicationsList(List<Publications> value)
         {
-            dbConn.InsertAllAsync(value);
+            dbConn.InsertAllAsync(value).Wait();
         }
 
         public void DeleteAllPublications()
         {
-            dbConn.QueryAsync<Actualites>("DELETE FROM Publications");
+            dbConn.QueryAsync<Actualites>("DELETE FROM Publications").Wait();
         }
 
 
@@ -101,12 +101,12 @@ namespace Mobile.Press.Business
 
         public void SaveAnnoncesList(List<Annonces> value)
         {
-            dbConn.InsertAllAsync(value);
+            dbConn.InsertAllAsync(value).Wait();
         }
 
         public void DeleteAllAnnonces()
         {
-            dbConn.QueryAsync<Actualites>("DELETE FROM Annonces");
+            dbConn.QueryAsync<Actualites>("DELETE FROM Annonces").Wait();
         }
 
         public Task<List<Annonces>> GetAnnoncesModelByPage(int skip, int take)
@@ -161,7 +161,7 @@ namespace Mobile.Press.Business
                 Langue = langue
             };
 
-            dbConn.UpdateAsync(param);
+            dbConn.UpdateAsync(param).Wait();
         }
 
         public Task<Favorie> GetFavorie(int id,string type)
@@ -191,13 +191,13 @@ namespace Mobile.Press.Business
                     SaveNewsList(list);
                 }
             }
-            dbConn.InsertAsync(fav);
+            dbConn.InsertAsync(fav).Wait();
         }
 
         public void DeleteFavorieByType(int  id, string type)
         {
             Favorie fav = GetFavorie(id, type).Result;
-            dbConn.DeleteAsync(fav);
+            dbConn.DeleteAsync(fav).Wait();
         }
     }
 }
