@@ -12,7 +12,15 @@ namespace TextPhone
 {
     public class Screen
     {
-        public const string Help = "commands: menu | menu N | row N | tool N | search TEXT | refresh | pick N | link URL | back | quit";
+        /// <summary>A command that the screen can't carry out: it says why, and the app goes on.</summary>
+        private class Refused : Exception
+        {
+            public Refused(string message) : base(message)
+            {
+            }
+        }
+
+        private const string Help = "commands: menu | menu N | row N | tool N | search TEXT | refresh | pick N | link URL | back | quit";
 
         private static readonly UiLoop Loop = new UiLoop();
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
@@ -42,7 +50,7 @@ namespace TextPhone
                 {
                     screen.Do(line.Trim());
                 }
-                catch (Exception e) when (e is ArgumentException || e is FormatException)
+                catch (Refused e)
                 {
                     Console.WriteLine(e.Message);
                 }
@@ -50,9 +58,10 @@ namespace TextPhone
             }
         }
 
-        private MasterDetailPage Master => _main as MasterDetailPage;
+        /// <summary>The app's main page: a menu beside the pages.</summary>
+        private MasterDetailPage Master => (MasterDetailPage)_main;
 
-        private bool MenuShown => Master?.IsPresented == true;
+        private bool MenuShown => Master.IsPresented;
 
         /// <summary>The page the user sees: the menu when it is shown, else the top of the navigation.</summary>
         private Page Top => MenuShown ? Master.Master : Current;
@@ -61,7 +70,7 @@ namespace TextPhone
         {
             get
             {
-                var page = Master?.Detail ?? _main;
+                var page = Master.Detail;
                 // The last page of the stack is on top, as a renderer shows it: a page pushed before its
                 // navigation page was built lies above the one that CurrentPage names.
                 while (page is NavigationPage navigation)
@@ -80,10 +89,6 @@ namespace TextPhone
             switch (verb)
             {
                 case "menu":
-                    if (Master == null)
-                    {
-                        throw new ArgumentException("this app has no menu");
-                    }
                     Master.IsPresented = true;
                     if (rest != "")
                     {
@@ -98,23 +103,23 @@ namespace TextPhone
                     ((IMenuItemController)tools[Index(tools.Count, rest, "toolbar item")]).Activate();
                     break;
                 case "search":
-                    var bar = Find<SearchBar>(Top) ?? throw new ArgumentException("no search bar shown");
+                    var bar = Find<SearchBar>(Top) ?? throw new Refused("no search bar shown");
                     bar.Text = rest;
                     break;
                 case "refresh":
                     var list = Find<ListView>(Top);
                     if (list == null || !list.IsPullToRefreshEnabled)
                     {
-                        throw new ArgumentException("nothing to refresh");
+                        throw new Refused("nothing to refresh");
                     }
                     list.BeginRefresh();
                     break;
                 case "pick":
-                    var picker = Find<Picker>(Top) ?? throw new ArgumentException("no picker shown");
+                    var picker = Find<Picker>(Top) ?? throw new Refused("no picker shown");
                     picker.SelectedIndex = Index(picker.Items.Count, rest, "picker entry");
                     break;
                 case "link":
-                    var web = Find<WebView>(Top) ?? throw new ArgumentException("no web view shown");
+                    var web = Find<WebView>(Top) ?? throw new Refused("no web view shown");
                     var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, rest);
                     web.SendNavigating(navigating);
                     if (!navigating.Cancel)
@@ -133,13 +138,13 @@ namespace TextPhone
                     }
                     break;
                 default:
-                    throw new ArgumentException(Help);
+                    throw new Refused(Help);
             }
         }
 
         private void TapRow(string number)
         {
-            var list = Find<ListView>(Top) ?? throw new ArgumentException("no list shown");
+            var list = Find<ListView>(Top) ?? throw new Refused("no list shown");
             var index = Index(list.TemplatedItems.Count, number, "row");
             list.NotifyRowTapped(index, list.TemplatedItems[index]);
         }
@@ -147,10 +152,9 @@ namespace TextPhone
         /// <summary>The index of the entry that the user numbered from 1.</summary>
         private static int Index(int count, string number, string what)
         {
-            var index = int.Parse(number) - 1;
-            if (index < 0 || index >= count)
+            if (!int.TryParse(number, out var index) || --index < 0 || index >= count)
             {
-                throw new ArgumentException($"no {what} {number}");
+                throw new Refused($"no {what} {number}");
             }
             return index;
         }
@@ -247,11 +251,15 @@ namespace TextPhone
 
         private static T Find<T>(Element element) where T : Element
         {
-            if (element is T found && (!(element is VisualElement visual) || visual.IsVisible))
+            if (element is VisualElement visual && !visual.IsVisible)
+            {
+                return null;
+            }
+            if (element is T found)
             {
                 return found;
             }
-            if (element is VisualElement hidden && !hidden.IsVisible || element is ListView)
+            if (element is ListView)
             {
                 return null;
             }
