@@ -53,6 +53,7 @@ namespace Mobile.Press.Views
                     Order = ToolbarItemOrder.Default
                 };
 
+                changeLang.Clicked += ChangeLangue_Clicked;
                 ToolbarItems.Add(changeLang);
                 var text = AppResources.Resources.TitleActualite;
                 Title = text;

@@ -62,6 +62,7 @@ namespace Mobile.Press.Views
                     Order = ToolbarItemOrder.Default
                 };
 
+                langue.Clicked += ChangeLangue_Clicked;
                 ToolbarItems.Add(langue);
 
                 var title = AppResources.Resources.TitleVideo;

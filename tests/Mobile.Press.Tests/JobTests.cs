@@ -35,8 +35,9 @@ namespace Mobile.Press.Tests
         [Fact]
         public void NotificationOpensItsItemInTheGivenLanguage()
         {
-            var news = Run(NewDataFolder(), "", null, "103", "News", "ar");
+            var news = Run(NewDataFolder(), "back\ntool 1\n", null, "103", "News", "ar");
             Assert.StartsWith("==  ==\n[1] favorie (star_empty.png)  [2] Partager (Share.png)\nimage http://news-service.example/media/news-103.jpg\nندوة صحفية حول ميزانية 2027", news);
+            Assert.StartsWith("== Actualités ==\n[1] AR", LastScreen(news));
             Assert.Contains("video http://news-service.example/media/video-602.mp4 playing", Run(NewDataFolder(), "", null, "602", "Video", "fr"));
             Assert.StartsWith("== Vidéos ==", Run(NewDataFolder(), "", null, "999", "Video", "fr"));
             Assert.StartsWith("== المنشورات ==", Run(NewDataFolder(), "", null, "401", "Publication", "ar"));
