@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Mobile.Press.Model;
 using SQLite;
 using Xunit;
@@ -29,7 +30,7 @@ namespace Mobile.Press.Tests
 
             var second = Run(data, "");
             Assert.StartsWith("== الأخبار ==\n[1] FR", second);
-            Assert.DoesNotContain("register", ServiceSaid(mark).Split("register").Last());
+            Assert.Single(Regex.Matches(ServiceSaid(mark), "register "));
         }
 
         [Fact]
