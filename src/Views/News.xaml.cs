@@ -60,6 +60,7 @@ namespace Mobile.Press.Views
                 InitializeComponent();
                 LoadItems();
                 TextAlignment = App.TextAlignment;
+                DateStringFormat = App.DateStringFormat;
                 Task.Run(() =>
                 {
                     var newsActiveList = WebApiClient.GetNewsById(id).Result;
