@@ -17,6 +17,14 @@ namespace Mobile.Press.Views
         {
             SemiTransparentColor = new Xamarin.Forms.Color(0, 0, 0, 0.3);
             Title = AppResources.Resources.TitleActualite;
+            //Changer la langue
+            var changeLang = new ToolbarItem()
+            {
+                Text = AppResources.Resources.language == "fr" ? "AR" : "FR",
+                Order = ToolbarItemOrder.Default
+            };
+            changeLang.Clicked += ChangeLangue_Clicked;
+            ToolbarItems.Add(changeLang);
             InitializeComponent();
             LoadItems();
             TextAlignment = App.TextAlignment;
