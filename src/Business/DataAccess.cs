@@ -49,6 +49,15 @@ namespace Mobile.Press.Business
             dbConn.InsertAllAsync(value).Wait();
         }
 
+        public void ReplaceNewsList(List<Actualites> value)
+        {
+            dbConn.RunInTransactionAsync(db =>
+            {
+                db.DeleteAll<Actualites>();
+                db.InsertAll(value, false);
+            }).Wait();
+        }
+
         public void DeleteAllNews()
         {
             dbConn.QueryAsync<Actualites>("DELETE FROM Actualites").Wait();

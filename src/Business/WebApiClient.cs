@@ -21,14 +21,12 @@ namespace Mobile.Press.Business
                 string jsonResult = await client.GetStringAsync(new Uri(uri));
                 List<Actualites> listeResult = new List<Actualites>();
                 listeResult = JsonConvert.DeserializeObject<List<Actualites>>(jsonResult).OrderByDescending(o => o.Date_Ac).ToList();
-                App.DataUtilities.DeleteAllNews();
-                App.DataUtilities.SaveNewsList(listeResult);
                 uri = string.Format(App.Link() + "/api/Actualites?startat={0}&take={1}&lan={2}", startat.ToString(), itemsPerPage.ToString(), "fr");
                 client = new HttpClient();
                 jsonResult = await client.GetStringAsync(new Uri(uri));
-                listeResult = new List<Actualites>();
-                listeResult = JsonConvert.DeserializeObject<List<Actualites>>(jsonResult).OrderByDescending(o => o.Date_Ac).ToList();
-                App.DataUtilities.SaveNewsList(listeResult);
+                listeResult.AddRange(JsonConvert.DeserializeObject<List<Actualites>>(jsonResult).OrderByDescending(o => o.Date_Ac));
+                // One transaction, so the favourites never read the cache emptied and half refilled.
+                App.DataUtilities.ReplaceNewsList(listeResult);
             }
             catch
             {
