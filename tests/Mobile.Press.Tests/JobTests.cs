@@ -37,7 +37,7 @@ namespace Mobile.Press.Tests
         public void NotificationOpensItsItemInTheGivenLanguage()
         {
             var news = Run(NewDataFolder(), "back\ntool 1\n", null, "103", "News", "ar");
-            Assert.StartsWith("==  ==\n[1] favorie (star_empty.png)  [2] Partager (Share.png)\nimage http://news-service.example/media/news-103.jpg\nندوة صحفية حول ميزانية 2027", news);
+            Assert.StartsWith("==  ==\n[1] favorie (star_empty.png)  [2] Partager (Share.png)\nimage http://news-service.example/media/news-103.jpg\nندوة صحفية حول ميزانية 2027\n11:30:00, 13 دجنبر 2026\n", news);
             Assert.StartsWith("== Actualités ==\n[1] AR", LastScreen(news));
             Assert.Contains("video http://news-service.example/media/video-602.mp4 playing", Run(NewDataFolder(), "", null, "602", "Video", "fr"));
             Assert.StartsWith("== Vidéos ==", Run(NewDataFolder(), "", null, "999", "Video", "fr"));
@@ -69,7 +69,7 @@ namespace Mobile.Press.Tests
             Assert.Contains("5. 11 décembre 2026", screens[4]);
             Assert.DoesNotContain("6. ", screens[4]);
             Assert.Contains("== الأخبار ==\n[1] FR", screens[5]);
-            Assert.Contains("[1] SearchVisibility (search.png)  [2] Reload (refresh.png)", screens[6]);
+            Assert.Contains("[1] FR  [2] SearchVisibility (search.png)  [3] Reload (refresh.png)", screens[6]);
             Assert.Contains("ندوة صحفية حول ميزانية 2027\n", screens[8]);
             Assert.Contains("[1] favorie (star_empty.png)", screens[8]);
         }
@@ -95,7 +95,7 @@ namespace Mobile.Press.Tests
         [Fact]
         public void FavouritesListsTheStarredNewsOfTheLanguage()
         {
-            var output = Run(NewDataFolder(), "row 2\ntool 1\nback\nrow 4\ntool 1\nback\ntool 1\nrow 1\ntool 1\nback\ntool 3\ntool 1\nsearch الوزير\nsearch accord\nrefresh\nrow 1\n");
+            var output = Run(NewDataFolder(), "row 2\ntool 1\nback\nrow 4\ntool 1\nback\ntool 1\nrow 1\ntool 1\nback\ntool 3\ntool 2\nsearch الوزير\nsearch accord\nrefresh\nrow 1\nback\ntool 1\n");
             var screens = output.Split("\n> ");
             Assert.Contains("1. 09:30 دجنبر 15, 2026 | الوزير يدشن ميناء الصيد الجديد", screens[11]);
             Assert.DoesNotContain("2. ", screens[11]);
@@ -104,6 +104,8 @@ namespace Mobile.Press.Tests
             Assert.Contains("1. 09:30 ", screens[15]);
             Assert.Contains("الوزير يدشن ميناء الصيد الجديد\n", screens[16]);
             Assert.Contains("[1] favorie (star.png)", screens[16]);
+            Assert.Contains("== Actualités ==\n[1] AR", screens[18]);
+            Assert.EndsWith("1. 10:30 décembre 14, 2026 | Lancement du programme national de formation\n2. 12:30 décembre 12, 2026 | Signature d'un accord de coopération régionale\n\n", screens[18]);
         }
 
         [Fact]
