@@ -167,7 +167,8 @@ namespace Mobile.Press.Business
             var param = new Parameter
             {
                 Id = 1,
-                Langue = langue
+                Langue = langue,
+                Notif = GetParameter().Result.Notif
             };
 
             dbConn.UpdateAsync(param).Wait();

@@ -159,6 +159,10 @@ namespace Mobile.Press.Tests
             var output = Run(data, "menu 5\npick 2\n");
             Assert.Contains("== Paramètres ==\nChoix de langue :\npicker: 1. Français *  2. العربية\n", output);
             Assert.Contains("== الإعدادات ==\nاختيار اللغة :\npicker: 1. Français  2. العربية *\n", LastScreen(output));
+            using (var db = new SQLiteConnection(Path.Combine(data, "Mobile.Press", "MELSARIXPressDB.db3")))
+            {
+                Assert.True(db.Table<Parameter>().Single().Notif);
+            }
             Assert.StartsWith("== الأخبار ==", Run(data, ""));
         }
 
