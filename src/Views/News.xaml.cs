@@ -61,9 +61,9 @@ namespace Mobile.Press.Views
                 LoadItems();
                 TextAlignment = App.TextAlignment;
                 DateStringFormat = App.DateStringFormat;
-                Task.Run(() =>
+                Device.BeginInvokeOnMainThread(async () =>
                 {
-                    var newsActiveList = WebApiClient.GetNewsById(id).Result;
+                    var newsActiveList = await WebApiClient.GetNewsById(id);
                     if (newsActiveList != null && newsActiveList.Id != 0)
                     {
                         var details = new Details(newsActiveList);
@@ -77,7 +77,7 @@ namespace Mobile.Press.Views
                         firstPage.Detail = new NavigationPage(
                             (Page)Activator.CreateInstance(typeof(Mobile.Press.Views.News)));
                     }
-                }).Wait(10000);
+                });
             }
             catch (Exception)
             {
