@@ -68,7 +68,7 @@ namespace Mobile.Press.Views
             listView.IsRefreshing = false;
         }
 		
-        public void OnSelection(object sender, SelectedItemChangedEventArgs e)
+        public async void OnSelection(object sender, SelectedItemChangedEventArgs e)
         {
             var page = (ListView)sender;
             if (page.SelectedItem == null)
@@ -78,7 +78,7 @@ namespace Mobile.Press.Views
 
             var Value = (Model.Annonces)page.SelectedItem;
 
-            System.Threading.Tasks.Task.Run(() => { return Business.WebApiClient.SendInfo("Annonces", Value.Id); }).Wait();
+            await System.Threading.Tasks.Task.Run(() => { return Business.WebApiClient.SendInfo("Annonces", Value.Id); });
 
             if (!string.IsNullOrEmpty(Value.Url))
             {

@@ -20,7 +20,7 @@ namespace Mobile.Press.Views
             TextAlignment = App.TextAlignment;
             InitializeComponent();
             value = (Actualites)item;
-            System.Threading.Tasks.Task.Run(() => WebApiClient.SendInfo("Actualites", value.Id)).Wait();
+            System.Threading.Tasks.Task.Run(() => WebApiClient.SendInfo("Actualites", value.Id));
             var star = new ToolbarItem
             {
                 Text = "favorie",

@@ -82,14 +82,14 @@ namespace Mobile.Press.Views
 		/// <summary>
 		/// Clearing SelectedItem in OnAppearing raises this event again with null, hence the check.
 		/// </summary>
-		public void OnSelection(object sender, SelectedItemChangedEventArgs e)
+		public async void OnSelection(object sender, SelectedItemChangedEventArgs e)
 		{
 			var list = (ListView)sender;
 			if(list.SelectedItem != null)
 			{
 				Model.Publications publication = (Model.Publications)list.SelectedItem as Model.Publications;
 				// The report to the back end is waited on, so it completes before the link opens.
-				Task.Run(() => { return WebApiClient.SendInfo("Publications", publication.Id); }).Wait();
+				await Task.Run(() => { return WebApiClient.SendInfo("Publications", publication.Id); });
 				if(!string.IsNullOrEmpty(publication.Url) && publication.Url != null && !string.IsNullOrEmpty(publication.Url))
 				{
 					Device.OpenUri(new Uri(publication.Url));

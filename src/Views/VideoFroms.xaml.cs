@@ -16,7 +16,7 @@ namespace Mobile.Press.Views
 			
 			InitializeComponent ();
             _value = (Videos)item;
-            Task.Run(() => WebApiClient.SendInfo("Video", _value.id)).Wait();
+            Task.Run(() => WebApiClient.SendInfo("Video", _value.id));
         }
 
         protected override void OnAppearing()
