@@ -78,7 +78,7 @@ namespace Mobile.Press.Views
             browser.SetBinding(HtmlWebViewSource.HtmlProperty, "HTMLDesc");
             browser.Source = htmlSource;
 
-            browser.BindingContextChanged += (sender, args) => { htmlSource.BindingContext = htmlSource.BindingContext; };
+            browser.BindingContextChanged += (sender, args) => { htmlSource.BindingContext = browser.BindingContext; };
         }
 
         private void browser_Navigating(object sender, WebNavigatingEventArgs e)
