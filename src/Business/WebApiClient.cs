@@ -41,13 +41,11 @@ namespace Mobile.Press.Business
                 string jsonResult = await client.GetStringAsync(new Uri(uri));
                 List<Publications> listeResult = new List<Publications>();
                 listeResult = JsonConvert.DeserializeObject<List<Publications>>(jsonResult).OrderByDescending(o => o.Date_Ac).ToList();
-                App.DataUtilities.DeleteAllPublications();
-                App.DataUtilities.SavePublicationsList(listeResult);
                 uri = string.Format(App.Link() + "/api/Publications?startat={0}&take={1}&lan={2}", startat.ToString(), itemsPerPage.ToString(), "fr");
                 client = new HttpClient();
                 jsonResult = await client.GetStringAsync(new Uri(uri));
-                listeResult = new List<Publications>();
-                listeResult = JsonConvert.DeserializeObject<List<Publications>>(jsonResult).OrderByDescending(o => o.Date_Ac).ToList();
+                listeResult.AddRange(JsonConvert.DeserializeObject<List<Publications>>(jsonResult).OrderByDescending(o => o.Date_Ac));
+                App.DataUtilities.DeleteAllPublications();
                 App.DataUtilities.SavePublicationsList(listeResult);
             }
             catch
@@ -63,13 +61,11 @@ namespace Mobile.Press.Business
                 string jsonResult = await client.GetStringAsync(new Uri(uri));
                 List<Annonces> listeResult = new List<Annonces>();
                 listeResult = JsonConvert.DeserializeObject<List<Annonces>>(jsonResult).OrderByDescending(o => o.Date_Ac).ToList();
-                App.DataUtilities.DeleteAllAnnonces();
-                App.DataUtilities.SaveAnnoncesList(listeResult);
                 uri = string.Format(App.Link() + "/api/Annonces?startat={0}&take={1}&lan={2}", startat.ToString(), itemsPerPage.ToString(), "fr");
                 client = new HttpClient();
                 jsonResult = await client.GetStringAsync(new Uri(uri));
-                listeResult = new List<Annonces>();
-                listeResult = JsonConvert.DeserializeObject<List<Annonces>>(jsonResult).OrderByDescending(o => o.Date_Ac).ToList();
+                listeResult.AddRange(JsonConvert.DeserializeObject<List<Annonces>>(jsonResult).OrderByDescending(o => o.Date_Ac));
+                App.DataUtilities.DeleteAllAnnonces();
                 App.DataUtilities.SaveAnnoncesList(listeResult);
             }
             catch
