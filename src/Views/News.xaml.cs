@@ -113,6 +113,7 @@ namespace Mobile.Press.Views
             }
             catch
             {
+                ((ListView)sender).IsRefreshing = false;
                 await DisplayAlert("Erreur", "Une erreur est survenue, nous sommes notifié.", "Fermer");
             }
         }

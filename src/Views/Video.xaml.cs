@@ -139,6 +139,7 @@ namespace Mobile.Press.Views
             }
             catch
             {
+                ((ListView)sender).IsRefreshing = false;
                 DisplayAlert("Erreur", "Une erreur est survenue, nous sommes notifié.", "Fermer");
             }
 
