@@ -2,7 +2,6 @@ using Mobile.Press.Business;
 using Mobile.Press.CustomControls;
 using System;
 using System.Linq;
-using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace Mobile.Press.Views
