@@ -80,7 +80,7 @@ namespace Mobile.Press.Business
             {
                 string uri = string.Format(App.Link() + "/api/Register?token={0}&notifications={1}", registerdId, notif);
                 HttpClient client = new HttpClient();
-                var result = await client.GetStringAsync(new Uri(uri));
+                await client.GetStringAsync(new Uri(uri));
             }
             catch
             {
@@ -94,7 +94,7 @@ namespace Mobile.Press.Business
                 var user = App.DataUtilities.GetUserId();
                 string uri = string.Format(App.Link() + "/api/Info?id={0}&type={1}&idType={2}", user.Result.Id, type, idType);
                 HttpClient client = new HttpClient();
-                var result = await client.GetStringAsync(new Uri(uri));
+                await client.GetStringAsync(new Uri(uri));
             }
             catch
             {

@@ -26,7 +26,6 @@ namespace Mobile.Press.Views
 
             ToolbarItems.Add(refresh);
 
-            var current = Mobile.Press.App.Language;
             var title = AppResources.Resources.TitleAnnonce;
 
             TextAlignment = Mobile.Press.App.TextAlignment;
@@ -117,15 +116,12 @@ namespace Mobile.Press.Views
 
         void ChangeLangue_Clicked(object sender, EventArgs e)
         {
-            var current = Mobile.Press.App.Language;
             var selectedIndex = AppResources.Resources.SelectedIndex;
 
             var setting = selectedIndex == "1" ? "fr": "ar";
 
             App.DataUtilities.ChangeTextAlignment(setting);
             App.SetLanguage(setting);
-            var refresh = (ToolbarItem)sender;
-
             ChangeLanguage();
 
         }

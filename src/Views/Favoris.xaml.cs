@@ -109,7 +109,6 @@ namespace Mobile.Press.Views
 
         void ChangeLangue_Clicked(object sender, EventArgs e)
         {
-            var langue = App.Language;
             var lang = AppResources.Resources.SelectedIndex == "1" ? "fr" : "ar";
             App.DataUtilities.ChangeTextAlignment(lang);
             App.SetLanguage(lang);

@@ -165,7 +165,6 @@ namespace Mobile.Press.Views
 
         private void ChangeLangue_Clicked(object sender, EventArgs e)
         {
-            var lang = App.Language;
             var newCulture = AppResources.Resources.SelectedIndex == "1" ? "fr" : "ar";
             App.DataUtilities.ChangeTextAlignment(newCulture);
             App.SetLanguage(newCulture);

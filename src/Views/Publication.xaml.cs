@@ -42,7 +42,6 @@ namespace Mobile.Press.Views
 			toolbarItemOrder = global::Xamarin.Forms.Device.OS == TargetPlatform.Android ? ToolbarItemOrder.Secondary : ToolbarItemOrder.Secondary;
 			itemToolbar.Clicked += ChangeLangue_Clicked;
 			ToolbarItems.Add(itemToolbar);
-			string lan = App.Language;
 			// The button shows the language to switch to, not the current one.
 			itemToolbar.Text = AppResources.Resources.language == "fr" ? "AR" : "FR";
 			var titel= AppResources.Resources.TitlePublication;
@@ -127,7 +126,6 @@ namespace Mobile.Press.Views
 
 		private void ChangeLangue_Clicked(object sender, EventArgs e)
 		{
-			string langues = App.Language;
 			// Picks the other language: index "1" switches to French, anything else to Arabic.
 			var selindex = AppResources.Resources.SelectedIndex == "1" ? "fr" : "ar";
 			App.DataUtilities.ChangeTextAlignment(selindex);

@@ -207,7 +207,6 @@ namespace Mobile.Press.Views
         void ChangeLangue_Clicked(object sender, EventArgs e)
         {
 
-            var l = App.Language;
             var language = AppResources.Resources.SelectedIndex == "1" ? "fr" : "ar";
 
             App.DataUtilities.ChangeTextAlignment(language);
