@@ -72,8 +72,7 @@ namespace Mobile.Press
         {
             get
             {
-                var lang = Language;
-                if (lang == "ar")
+                if (Language == "ar")
                     return TextAlignment.End;
                 return TextAlignment.Start;
             }
@@ -83,9 +82,8 @@ namespace Mobile.Press
         {
             get
             {
-                var lang = Language;
                 // A string.Format pattern for one date; Arabic puts the time first.
-                if (lang == "ar")
+                if (Language == "ar")
                     return "{0:HH:mm:ss, d MMMM yyyy}";
                 return "{0:d MMMM yyyy, HH:mm:ss}";
             }

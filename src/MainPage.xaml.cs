@@ -125,8 +125,7 @@ namespace Mobile.Press
 			}
 			else
 			{
-				Type pageType = navigationPageItem.TargetType;
-				Detail = new NavigationPage((Page)Activator.CreateInstance(pageType));
+				Detail = new NavigationPage((Page)Activator.CreateInstance(navigationPageItem.TargetType));
 				IsPresented = false;
 			}
 		}

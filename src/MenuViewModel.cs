@@ -16,26 +16,16 @@ namespace Mobile.Press.Views
         public MenuViewModel()
         {
             
-            var title_actualite = Resources.TitleActualite;
-            var title_annonce = Resources.TitleAnnonce;
-            var title_publication = Resources.TitlePublication;
-            var title_facebook = Resources.TitleFacebook;
-            var title_twitter = Resources.TitleTwitter;
-            var title_site = Resources.TitleSite;
-            var title_video = Resources.TitleVideo;
-            var title_partage = Resources.TitlePartage;
-            var title_parametre = Resources.TitleParametre;
+            List.Add(new Menu { Title = Resources.TitleActualite, Icon = "actualite.png", TargetType = typeof(News), IsLink = false });
+            List.Add(new Menu { Title = Resources.TitleAnnonce, Icon = "communique.png", TargetType = typeof(Announcements), IsLink = false});
+            List.Add(new Menu { Title = Resources.TitlePublication, Icon = "publication.png", TargetType = typeof(Publication), IsLink = false });
+            List.Add(new Menu { Title = Resources.TitleVideo, Icon = "video.png", TargetType = typeof(Video), IsLink = false });
+            List.Add(new Menu { Title = Resources.TitleParametre, Icon = "parametre.png", TargetType = typeof(Parameter), IsLink = false });
 
-            List.Add(new Menu { Title = title_actualite, Icon = "actualite.png", TargetType = typeof(News), IsLink = false });
-            List.Add(new Menu { Title = title_annonce, Icon = "communique.png", TargetType = typeof(Announcements), IsLink = false});
-            List.Add(new Menu { Title = title_publication, Icon = "publication.png", TargetType = typeof(Publication), IsLink = false });
-            List.Add(new Menu { Title = title_video, Icon = "video.png", TargetType = typeof(Video), IsLink = false });
-            List.Add(new Menu { Title = title_parametre, Icon = "parametre.png", TargetType = typeof(Parameter), IsLink = false });
-
-            List.Add(new Menu { Title = title_facebook, Icon = "facebook.png", TargetType = null, IsLink = true });
-            List.Add(new Menu { Title = title_twitter, Icon = "twitter.png", TargetType = null, IsLink = true });
-            List.Add(new Menu { Title = title_partage, Icon = "link.png", TargetType = null, IsLink = true });
-            List.Add(new Menu { Title = title_site, Icon = "site.png", TargetType = null, IsLink = true });
+            List.Add(new Menu { Title = Resources.TitleFacebook, Icon = "facebook.png", TargetType = null, IsLink = true });
+            List.Add(new Menu { Title = Resources.TitleTwitter, Icon = "twitter.png", TargetType = null, IsLink = true });
+            List.Add(new Menu { Title = Resources.TitlePartage, Icon = "link.png", TargetType = null, IsLink = true });
+            List.Add(new Menu { Title = Resources.TitleSite, Icon = "site.png", TargetType = null, IsLink = true });
 
           
 

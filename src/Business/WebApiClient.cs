@@ -19,8 +19,7 @@ namespace Mobile.Press.Business
                 string uri = string.Format(App.Link() + "/api/Actualites?startat={0}&take={1}&lan={2}", startat.ToString(), itemsPerPage.ToString(), "ar");
                 HttpClient client = new HttpClient();
                 string jsonResult = await client.GetStringAsync(new Uri(uri));
-                List<Actualites> listeResult = new List<Actualites>();
-                listeResult = JsonConvert.DeserializeObject<List<Actualites>>(jsonResult).OrderByDescending(o => o.Date_Ac).ToList();
+                List<Actualites> listeResult = JsonConvert.DeserializeObject<List<Actualites>>(jsonResult).OrderByDescending(o => o.Date_Ac).ToList();
                 uri = string.Format(App.Link() + "/api/Actualites?startat={0}&take={1}&lan={2}", startat.ToString(), itemsPerPage.ToString(), "fr");
                 client = new HttpClient();
                 jsonResult = await client.GetStringAsync(new Uri(uri));
@@ -39,8 +38,7 @@ namespace Mobile.Press.Business
                 string uri = string.Format(App.Link() + "/api/Publications?startat={0}&take={1}&lan={2}", startat.ToString(), itemsPerPage.ToString(), "ar");
                 HttpClient client = new HttpClient();
                 string jsonResult = await client.GetStringAsync(new Uri(uri));
-                List<Publications> listeResult = new List<Publications>();
-                listeResult = JsonConvert.DeserializeObject<List<Publications>>(jsonResult).OrderByDescending(o => o.Date_Ac).ToList();
+                List<Publications> listeResult = JsonConvert.DeserializeObject<List<Publications>>(jsonResult).OrderByDescending(o => o.Date_Ac).ToList();
                 uri = string.Format(App.Link() + "/api/Publications?startat={0}&take={1}&lan={2}", startat.ToString(), itemsPerPage.ToString(), "fr");
                 client = new HttpClient();
                 jsonResult = await client.GetStringAsync(new Uri(uri));
@@ -59,8 +57,7 @@ namespace Mobile.Press.Business
                 string uri = string.Format(App.Link() + "/api/Annonces?startat={0}&take={1}&lan={2}", startat.ToString(), itemsPerPage.ToString(), "ar");
                 HttpClient client = new HttpClient();
                 string jsonResult = await client.GetStringAsync(new Uri(uri));
-                List<Annonces> listeResult = new List<Annonces>();
-                listeResult = JsonConvert.DeserializeObject<List<Annonces>>(jsonResult).OrderByDescending(o => o.Date_Ac).ToList();
+                List<Annonces> listeResult = JsonConvert.DeserializeObject<List<Annonces>>(jsonResult).OrderByDescending(o => o.Date_Ac).ToList();
                 uri = string.Format(App.Link() + "/api/Annonces?startat={0}&take={1}&lan={2}", startat.ToString(), itemsPerPage.ToString(), "fr");
                 client = new HttpClient();
                 jsonResult = await client.GetStringAsync(new Uri(uri));

@@ -37,9 +37,7 @@ namespace Mobile.Press.Business
             }
 
             var nextPageToken = (startAt + items.Count()).ToString();
-            Tuple<string, IReadOnlyList<Annonces>> tuple
-                               = new Tuple<string, IReadOnlyList<Annonces>>(nextPageToken, items);
-            return tuple;
+            return new Tuple<string, IReadOnlyList<Annonces>>(nextPageToken, items);
         }
     }
 }

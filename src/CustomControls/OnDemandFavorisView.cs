@@ -15,7 +15,6 @@ namespace Mobile.Press.Business
             (string pageToken, int? count = null)
         {
 
-            var items = new List<Actualites>();
             int startAt = 0;
 
             if (!string.IsNullOrEmpty(pageToken))
@@ -23,12 +22,10 @@ namespace Mobile.Press.Business
                 startAt = int.Parse(pageToken);
             }
 
-            items = await App.DataUtilities.GetNewsFavoriteModelByPage(startAt, count.Value);
+            var items = await App.DataUtilities.GetNewsFavoriteModelByPage(startAt, count.Value);
 
             var nextPageToken = (startAt + items.Count()).ToString();
-            Tuple<string, IReadOnlyList<Actualites>> tuple
-                               = new Tuple<string, IReadOnlyList<Actualites>>(nextPageToken, items);
-            return tuple;
+            return new Tuple<string, IReadOnlyList<Actualites>>(nextPageToken, items);
         }
     }
 }

@@ -37,9 +37,7 @@ namespace Mobile.Press.CustomControls
             }
 
             var nextPageToken = (startAt + items.Count()).ToString();
-            Tuple<string, IReadOnlyList<Actualites>> tuple
-                               = new Tuple<string, IReadOnlyList<Actualites>>(nextPageToken, items);
-            return tuple;
+            return new Tuple<string, IReadOnlyList<Actualites>>(nextPageToken, items);
         }
     }
 }

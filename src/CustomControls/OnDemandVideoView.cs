@@ -37,9 +37,7 @@ namespace Mobile.Press.CustomControls
             }
 
             var nextPageToken = (startAt + items.Count()).ToString();
-            Tuple<string, IReadOnlyList<Videos>> tuple
-                               = new Tuple<string, IReadOnlyList<Videos>>(nextPageToken, items);
-            return tuple;
+            return new Tuple<string, IReadOnlyList<Videos>>(nextPageToken, items);
         }
     }
 }

@@ -26,11 +26,9 @@ namespace Mobile.Press.Views
 
             ToolbarItems.Add(refresh);
 
-            var title = AppResources.Resources.TitleAnnonce;
-
             TextAlignment = Mobile.Press.App.TextAlignment;
 
-            Title = title;
+            Title = AppResources.Resources.TitleAnnonce;
 
             InitializeComponent();
 
@@ -116,9 +114,7 @@ namespace Mobile.Press.Views
 
         void ChangeLangue_Clicked(object sender, EventArgs e)
         {
-            var selectedIndex = AppResources.Resources.SelectedIndex;
-
-            var setting = selectedIndex == "1" ? "fr": "ar";
+            var setting = AppResources.Resources.SelectedIndex == "1" ? "fr": "ar";
 
             App.DataUtilities.ChangeTextAlignment(setting);
             App.SetLanguage(setting);
@@ -128,8 +124,7 @@ namespace Mobile.Press.Views
         void ChangeLanguage()
         {
             ToolbarItems[0].Text = AppResources.Resources.language == "fr" ? "AR" : "FR";
-            var title = AppResources.Resources.TitleAnnonce;
-            Title = title;
+            Title = AppResources.Resources.TitleAnnonce;
 
             TextAlignment = Mobile.Press.App.TextAlignment;
             LoadItems(true);

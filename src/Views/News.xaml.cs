@@ -54,8 +54,7 @@ namespace Mobile.Press.Views
 
                 changeLang.Clicked += ChangeLangue_Clicked;
                 ToolbarItems.Add(changeLang);
-                var text = AppResources.Resources.TitleActualite;
-                Title = text;
+                Title = AppResources.Resources.TitleActualite;
                 InitializeComponent();
                 LoadItems();
                 TextAlignment = App.TextAlignment;
@@ -172,7 +171,7 @@ namespace Mobile.Press.Views
         }
         private void ChangeLanguage()
         {
-            ((ToolbarItem)ToolbarItems[0]).Text = AppResources.Resources.language == "fr" ? "AR" : "FR";
+            ToolbarItems[0].Text = AppResources.Resources.language == "fr" ? "AR" : "FR";
             Title = AppResources.Resources.TitleActualite;
             TextAlignment = App.TextAlignment;
             DateStringFormat = App.DateStringFormat;

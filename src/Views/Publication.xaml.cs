@@ -44,8 +44,7 @@ namespace Mobile.Press.Views
 			ToolbarItems.Add(itemToolbar);
 			// The button shows the language to switch to, not the current one.
 			itemToolbar.Text = AppResources.Resources.language == "fr" ? "AR" : "FR";
-			var titel= AppResources.Resources.TitlePublication;
-			Title = titel;
+			Title = AppResources.Resources.TitlePublication;
 			InitializeComponent();
 			LoadItems();
 			TextAlignment = App.TextAlignment;
@@ -86,7 +85,7 @@ namespace Mobile.Press.Views
 			var list = (ListView)sender;
 			if(list.SelectedItem != null)
 			{
-				Model.Publications publication = (Model.Publications)list.SelectedItem as Model.Publications;
+				Model.Publications publication = (Model.Publications)list.SelectedItem;
 				// The report to the back end is waited on, so it completes before the link opens.
 				await Task.Run(() => { return WebApiClient.SendInfo("Publications", publication.Id); });
 				if(!string.IsNullOrEmpty(publication.Url) && publication.Url != null && !string.IsNullOrEmpty(publication.Url))

@@ -65,9 +65,7 @@ namespace Mobile.Press.Views
                 langue.Clicked += ChangeLangue_Clicked;
                 ToolbarItems.Add(langue);
 
-                var title = AppResources.Resources.TitleVideo;
-
-                Title = title;
+                Title = AppResources.Resources.TitleVideo;
 
 
                 InitializeComponent();
@@ -79,14 +77,12 @@ namespace Mobile.Press.Views
 
                 Videos itemTapped = new Videos();
 
-                var taskVideo = Task.Run(() =>
+                Task.Run(() =>
                 {
 
                     itemTapped = WebApiClient.GetVideoById(id).Result;
 
-                });
-
-                taskVideo.Wait(3000);
+                }).Wait(3000);
 
                 if (itemTapped != null && itemTapped.id != 0)
                 {
@@ -167,9 +163,7 @@ namespace Mobile.Press.Views
 
             if (!string.IsNullOrEmpty(searchText))
             {
-                var algos = _myCollectionView.Where(w => w.Title.ToLower().Contains(searchText.ToLower()));
-
-                ListValue.ItemsSource = algos;
+                ListValue.ItemsSource = _myCollectionView.Where(w => w.Title.ToLower().Contains(searchText.ToLower()));
             }
             else
             {
