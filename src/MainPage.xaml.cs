@@ -7,26 +7,26 @@ namespace Mobile.Press
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MainPage : MasterDetailPage
     {
-		Views.MenuViewModel _dataClass;
+		Views.MenuViewModel _menuModel;
 		public static TextAlignment TextAlignment;
 		public static string Language;
 		public static string Logo;
 
-		private Views.MenuViewModel DataClass
+		private Views.MenuViewModel MenuModel
 		{
 			get
 			{
-				if (_dataClass == null)
+				if (_menuModel == null)
 				{
-					_dataClass = new Views.MenuViewModel();
+					_menuModel = new Views.MenuViewModel();
 				}
-				return _dataClass;
+				return _menuModel;
 			}
 
 			set
 			{
-				_dataClass = value;
-				OnPropertyChanged(nameof(DataClass));
+				_menuModel = value;
+				OnPropertyChanged(nameof(MenuModel));
 			}
 		}
 		public MainPage(string id = null, string type = null)
@@ -35,7 +35,7 @@ namespace Mobile.Press
 			TextAlignment = App.TextAlignment;
 			InitializeComponent();
 
-            BindingContext = DataClass;
+            BindingContext = MenuModel;
 			LoadDataTemplate();
 			this.IsPresentedChanged += (sender, e) =>
 			{

@@ -72,13 +72,13 @@ namespace Mobile.Press.Business
         public Task<List<Actualites>> GetNewsFavoriteModelByPage(int skip, int take)
         {
             var langue = App.Language;
-            List<int> favorit = new List<int>();
+            List<int> favoriteIds = new List<int>();
             foreach (var item in GetAllFavorieByType("News").Result)
             {
-                favorit.Add(item.Id);
+                favoriteIds.Add(item.Id);
             }
 
-            return dbConn.Table<Actualites>().OrderByDescending(o => o.Date_Ac).Where(w => w.Lan == langue && favorit.Contains(w.Id)).Skip(skip).Take(take).ToListAsync();
+            return dbConn.Table<Actualites>().OrderByDescending(o => o.Date_Ac).Where(w => w.Lan == langue && favoriteIds.Contains(w.Id)).Skip(skip).Take(take).ToListAsync();
         }
 
         public Task<List<Publications>> GetPublicationsModelByPage(int skip, int take)
@@ -162,7 +162,7 @@ namespace Mobile.Press.Business
 
         }
 
-        public void ChangeTextAlignment(string langue)
+        public void SaveLanguage(string langue)
         {
             var param = new Parameter
             {

@@ -14,7 +14,7 @@ namespace Mobile.Press.Views
         private Business.OnDemandAnnonceView MyCollectionView = new Business.OnDemandAnnonceView();
         public Announcements()
         {
-            var refresh = new ToolbarItem
+            var changeLang = new ToolbarItem
             {
                 Text = AppResources.Resources.language == "fr" ? "AR": "FR",
                 Order = ToolbarItemOrder.Default
@@ -22,9 +22,9 @@ namespace Mobile.Press.Views
 
             toolbarItemOrder = Device.RuntimePlatform == Device.Android ? ToolbarItemOrder.Primary : ToolbarItemOrder.Primary;
 
-            refresh.Clicked += ChangeLangue_Clicked;
+            changeLang.Clicked += ChangeLangue_Clicked;
 
-            ToolbarItems.Add(refresh);
+            ToolbarItems.Add(changeLang);
 
             TextAlignment = Mobile.Press.App.TextAlignment;
 
@@ -67,21 +67,21 @@ namespace Mobile.Press.Views
 		
         public async void OnSelection(object sender, SelectedItemChangedEventArgs e)
         {
-            var page = (ListView)sender;
-            if (page.SelectedItem == null)
+            var list = (ListView)sender;
+            if (list.SelectedItem == null)
             {
                 return;
             }
 
-            var Value = (Model.Annonces)page.SelectedItem;
+            var announcement = (Model.Annonces)list.SelectedItem;
 
-            await System.Threading.Tasks.Task.Run(() => { return Business.WebApiClient.SendInfo("Annonces", Value.Id); });
+            await System.Threading.Tasks.Task.Run(() => { return Business.WebApiClient.SendInfo("Annonces", announcement.Id); });
 
-            if (!string.IsNullOrEmpty(Value.Url))
+            if (!string.IsNullOrEmpty(announcement.Url))
             {
-                if (Value.Url != null && !string.IsNullOrEmpty(Value.Url))
+                if (announcement.Url != null && !string.IsNullOrEmpty(announcement.Url))
                 {
-                    Device.OpenUri(new Uri(Value.Url));
+                    Device.OpenUri(new Uri(announcement.Url));
                     return;
                 }
                 
@@ -114,10 +114,10 @@ namespace Mobile.Press.Views
 
         void ChangeLangue_Clicked(object sender, EventArgs e)
         {
-            var setting = AppResources.Resources.SelectedIndex == "1" ? "fr": "ar";
+            var language = AppResources.Resources.SelectedIndex == "1" ? "fr": "ar";
 
-            App.DataUtilities.ChangeTextAlignment(setting);
-            App.SetLanguage(setting);
+            App.DataUtilities.SaveLanguage(language);
+            App.SetLanguage(language);
             ChangeLanguage();
 
         }

@@ -42,7 +42,7 @@ namespace Mobile.Press.Views
                     ToolbarItems.Add(share);
                 }
             }
-            ServiceChart(value.Detail);
+            ShowHtml(value.Detail);
             DateStringFormat = App.DateStringFormat;
         }
 
@@ -67,7 +67,7 @@ namespace Mobile.Press.Views
         }
         #endregion
 
-        public void ServiceChart(string htmlValue)
+        public void ShowHtml(string htmlValue)
         {
             browser.WidthRequest = 640;
             browser.HeightRequest = 640;

@@ -60,12 +60,12 @@ namespace Mobile.Press.Views
 
         void OnSelection(object sender, SelectedItemChangedEventArgs e)
         {
-            var itemSelected = (ListView)sender;
-            if (itemSelected.SelectedItem != null)
+            var listview = (ListView)sender;
+            if (listview.SelectedItem != null)
             {
-                var detailPage = new Details(itemSelected.SelectedItem)
+                var detailPage = new Details(listview.SelectedItem)
                 {
-                    BindingContext = itemSelected.SelectedItem
+                    BindingContext = listview.SelectedItem
                 };
                 _ = Navigation.PushAsync(detailPage);
             }
@@ -110,7 +110,7 @@ namespace Mobile.Press.Views
         void ChangeLangue_Clicked(object sender, EventArgs e)
         {
             var lang = AppResources.Resources.SelectedIndex == "1" ? "fr" : "ar";
-            App.DataUtilities.ChangeTextAlignment(lang);
+            App.DataUtilities.SaveLanguage(lang);
             App.SetLanguage(lang);
             ChangeLanguage();
         }

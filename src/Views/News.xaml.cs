@@ -61,12 +61,12 @@ namespace Mobile.Press.Views
                 DateStringFormat = App.DateStringFormat;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    var newsActiveList = await WebApiClient.GetNewsById(id);
-                    if (newsActiveList != null && newsActiveList.Id != 0)
+                    var notifiedNews = await WebApiClient.GetNewsById(id);
+                    if (notifiedNews != null && notifiedNews.Id != 0)
                     {
-                        var details = new Details(newsActiveList);
+                        var details = new Details(notifiedNews);
 
-                        details.BindingContext = newsActiveList;
+                        details.BindingContext = notifiedNews;
                         Navigation.PushAsync(details);
                     }
                     else
@@ -165,7 +165,7 @@ namespace Mobile.Press.Views
         private void ChangeLangue_Clicked(object sender, EventArgs e)
         {
             var newCulture = AppResources.Resources.SelectedIndex == "1" ? "fr" : "ar";
-            App.DataUtilities.ChangeTextAlignment(newCulture);
+            App.DataUtilities.SaveLanguage(newCulture);
             App.SetLanguage(newCulture);
             ChangeLanguage();
         }

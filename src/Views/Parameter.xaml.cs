@@ -24,7 +24,7 @@ namespace Mobile.Press.Views
             if ((language == "fr" && this.pickerLanguage.SelectedIndex == 1) || (language == "ar" && this.pickerLanguage.SelectedIndex == 0))
             {
                 string newlanguage = this.pickerLanguage.SelectedIndex == 1 ? "ar" : "fr";
-                App.DataUtilities.ChangeTextAlignment(newlanguage);
+                App.DataUtilities.SaveLanguage(newlanguage);
                 App.SetLanguage(newlanguage);
                 this.ChangeLanguage();
             }

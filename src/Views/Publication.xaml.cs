@@ -126,9 +126,9 @@ namespace Mobile.Press.Views
 		private void ChangeLangue_Clicked(object sender, EventArgs e)
 		{
 			// Picks the other language: index "1" switches to French, anything else to Arabic.
-			var selindex = AppResources.Resources.SelectedIndex == "1" ? "fr" : "ar";
-			App.DataUtilities.ChangeTextAlignment(selindex);
-			App.SetLanguage(selindex);
+			var language = AppResources.Resources.SelectedIndex == "1" ? "fr" : "ar";
+			App.DataUtilities.SaveLanguage(language);
+			App.SetLanguage(language);
 			// Must run after both calls above, because it reads the new alignment and language
 			// back.
 			ChangeLanguage();

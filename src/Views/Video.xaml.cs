@@ -75,27 +75,27 @@ namespace Mobile.Press.Views
                 TextAlignment = App.TextAlignment;
 
 
-                Videos itemTapped = new Videos();
+                Videos notifiedVideo = new Videos();
 
                 Task.Run(() =>
                 {
 
-                    itemTapped = WebApiClient.GetVideoById(id).Result;
+                    notifiedVideo = WebApiClient.GetVideoById(id).Result;
 
                 }).Wait(3000);
 
-                if (itemTapped != null && itemTapped.id != 0)
+                if (notifiedVideo != null && notifiedVideo.id != 0)
                 {
 
-                    var iios = new VideoFroms(itemTapped) { BindingContext = itemTapped };
+                    var videoPage = new VideoFroms(notifiedVideo) { BindingContext = notifiedVideo };
 
-                    Navigation.PushAsync(iios);
+                    Navigation.PushAsync(videoPage);
 
                 }
                 else
                 {
-                    MainPage m = new MainPage(null, null);
-                    m.Detail = new NavigationPage((Page)Activator.CreateInstance(typeof(Video)));
+                    MainPage firstPage = new MainPage(null, null);
+                    firstPage.Detail = new NavigationPage((Page)Activator.CreateInstance(typeof(Video)));
 
 
                 }
@@ -203,7 +203,7 @@ namespace Mobile.Press.Views
 
             var language = AppResources.Resources.SelectedIndex == "1" ? "fr" : "ar";
 
-            App.DataUtilities.ChangeTextAlignment(language);
+            App.DataUtilities.SaveLanguage(language);
 
             App.SetLanguage(language);
 

@@ -65,7 +65,7 @@ namespace Mobile.Press.Tests
             var path = Path.Combine(Phone.NewDataFolder(), "test.db3");
             new DataAccess(path).CheckParameter();
             Assert.Equal(("fr", TextAlignment.Start, "{0:d MMMM yyyy, HH:mm:ss}"), (App.Language, App.TextAlignment, App.DateStringFormat));
-            new DataAccess(path).ChangeTextAlignment("ar");
+            new DataAccess(path).SaveLanguage("ar");
             new DataAccess(path).CheckParameter();
             Assert.Equal(("ar", TextAlignment.End, "{0:HH:mm:ss, d MMMM yyyy}"), (App.Language, App.TextAlignment, App.DateStringFormat));
             App.SetLanguage(null);
